@@ -45,12 +45,12 @@ namespace Interop.UIAutomation
         IUIAutomationElement BuildUpdatedCache([MarshalAs(UnmanagedType.Interface)][In] IUIAutomationCacheRequest cacheRequest);
 
         [return: MarshalAs(UnmanagedType.Struct)]
-        object GetCurrentPropertyValue([In] int propertyId);
+        dynamic GetCurrentPropertyValue([In] int propertyId);
 
         void _VtblGap2_1();
 
         [return: MarshalAs(UnmanagedType.Struct)]
-        object GetCachedPropertyValue([In] int propertyId);
+        dynamic GetCachedPropertyValue([In] int propertyId);
 
         void _VtblGap3_3();
 

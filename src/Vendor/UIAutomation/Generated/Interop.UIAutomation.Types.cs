@@ -17,3 +17,12 @@ namespace Interop.UIAutomation
         TreeScope_Subtree = 0x7
     }
 }
+
+namespace Interop.UIAutomation
+{
+    public static class UIA_EventId
+    {
+        public const int UIA_Text_TextSelectionChangedEventId = 20014;
+        public const int UIA_Text_TextChangedEventId = 20015;
+    }
+}

@@ -174,3 +174,60 @@ namespace Interop.UIAutomation
         Array GetAttributeValues([In][MarshalAs(UnmanagedType.LPArray)] int[] attributeIds, [In] int attributeIdCount);
     }
 }
+
+namespace Interop.UIAutomation
+{
+    [ComImport()]
+    [Guid("BB9B40E0-5E04-46BD-9BE0-4B601B9AFAD4")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    [TypeIdentifier]
+    public interface IUIAutomationTextRange2 : IUIAutomationTextRange
+    {
+    }
+}
+
+namespace Interop.UIAutomation
+{
+    [ComImport()]
+    [Guid("6749C683-F70D-4487-A698-5F79D55290D6")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    [TypeIdentifier]
+    public interface IUIAutomationElement2 : IUIAutomationElement
+    {
+    }
+}
+
+namespace Interop.UIAutomation
+{
+    [ComImport()]
+    [Guid("352FFBA8-0973-437C-A61F-F64CAFD81DF9")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    [TypeIdentifier]
+    public interface IUIAutomationCondition
+    {
+    }
+}
+
+namespace Interop.UIAutomation
+{
+    [ComImport()]
+    [Guid("A94CD8B1-0844-4CD6-9D2D-640537AB39E9")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    [TypeIdentifier]
+    public interface IUIAutomationValuePattern
+    {
+    }
+}
+
+namespace Interop.UIAutomation
+{
+    [ComImport()]
+    [Guid("94CF8058-9B8D-4AB9-8BFD-4CD0A33C8C70")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    [TypeIdentifier]
+    public interface IUIAutomationTogglePattern
+    {
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void Toggle();
+    }
+}

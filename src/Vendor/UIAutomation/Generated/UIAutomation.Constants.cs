@@ -332,3 +332,11 @@ namespace UIAConstants
         FirstUnUsed = 80005
     }
 }
+
+namespace UIAConstants
+{
+    internal enum UIAStyleID
+    {
+        Normal = 70012
+    }
+}

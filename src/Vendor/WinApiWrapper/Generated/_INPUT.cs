@@ -74,6 +74,13 @@ namespace WinApiWrappers
 
 namespace WinApiWrappers
 {
+    internal enum MouseEventFlags : uint
+    {
+    }
+}
+
+namespace WinApiWrappers
+{
     public enum MouseInputType
     {
         LeftClick,
