@@ -103,11 +103,10 @@ namespace EdgeEdit
 
         private static string Describe(Table content)
         {
-            int dataType = content.__offset(4);
             int data = content.__offset(6);
             Table table = new Table(data == 0 ? 0 : content.__indirect(content.bb_pos + data), content.bb);
             string description;
-            switch (dataType == 0 ? 0 : content.bb.Get(content.bb_pos + dataType))
+            switch (Byte(content, 4))
             {
                 case 1:
                     description = "Caret";
