@@ -147,6 +147,12 @@ namespace EdgeEdit
 
                     if (firstRange.IsDegenerate())
                     {
+                        if (!m_prevSelection.IsEmpty()) // Selection collapsed to a caret
+                        {
+                            string unSelectedText = m_prevSelection;
+                            m_selectionCallbacks.DeselectedEvent(ref unSelectedText);
+                        }
+
                         m_prevSelection = "";
                         return;
                     }

@@ -915,7 +915,7 @@ namespace UIAExtensions
 
             IUIAutomationElementArray? children = range.GetChildrenBuildCache(cacheRequest);
 
-            if (children == null)
+            if ((children == null) || (children.Length < 1))
             {
                 return null;
             }

@@ -125,10 +125,11 @@ namespace EdgeEdit.Tests
             field.Select(0, 5);
             field.Select(0, 8);
             field.Select(0, 3);
+            field.Select(3, 3);
             setup.RemoveSelectionCallbacks();
             field.Select(0, 5);
 
-            Assert.Equal(new[] { "Selected [hello]", "Selected [ wo]", "Deselected [lo wo]" }, recorder.Events);
+            Assert.Equal(new[] { "Selected [hello]", "Selected [ wo]", "Deselected [lo wo]", "Deselected [hel]" }, recorder.Events);
             Assert.Throws<ArgumentException>(() => setup.SetSelectionCallbacks(null));
         }
 
