@@ -6,9 +6,6 @@ using Interop.UIAutomation;
 
 namespace UIAExtensions
 {
-    using System;
-    using System.Collections.Generic;
-
     internal static class UIAExtensions
     {
         private static readonly CUIAutomation m_UIA = new CUIAutomation();
