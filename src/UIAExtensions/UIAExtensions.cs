@@ -149,8 +149,7 @@ namespace UIAExtensions
 
             if ((textChildPattern != null) && (textChildPattern.TextContainer != null))
             {
-                IUIAutomationTextPattern? textPattern = textChildPattern.TextContainer.FindTextPattern();
-                return textPattern;
+                return textChildPattern.TextContainer.FindTextPattern();
             }
 
             // if the element does not provide access to a text pattern, then start checking the element's ancestors
@@ -188,8 +187,7 @@ namespace UIAExtensions
                 return false;
             }
 
-            var propertyValue = element.GetCachedPropertyValue((int)UIAConstants.UIAPropertyID.IsKeyboardFocusable);
-            return propertyValue;
+            return element.GetCachedPropertyValue((int)UIAConstants.UIAPropertyID.IsKeyboardFocusable);
         }
 
         public static bool IsGridItemPatternAvailable(this IUIAutomationElement? element)
@@ -199,8 +197,7 @@ namespace UIAExtensions
                 return false;
             }
 
-            var propertyValue = element.GetCachedPropertyValue((int)UIAConstants.UIAPropertyID.IsGridItemPatternAvailable);
-            return propertyValue;
+            return element.GetCachedPropertyValue((int)UIAConstants.UIAPropertyID.IsGridItemPatternAvailable);
         }
 
         public static bool IsInvokePatternAvailable(this IUIAutomationElement? element)
@@ -210,8 +207,7 @@ namespace UIAExtensions
                 return false;
             }
 
-            var propertyValue = element.GetCachedPropertyValue((int)UIAConstants.UIAPropertyID.IsInvokePatternAvailable);
-            return propertyValue;
+            return element.GetCachedPropertyValue((int)UIAConstants.UIAPropertyID.IsInvokePatternAvailable);
         }
 
         public static bool Invoke(this IUIAutomationElement? element)
