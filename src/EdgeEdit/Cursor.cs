@@ -34,9 +34,6 @@ namespace EdgeEdit
         public bool MoveToNextCharacter() { return false; }
         public bool MoveToPriorCharacter()
         {
-            IUIAutomationTextRange3 currentRange = m_range.CloneOrThrow();
-            currentRange.ExpandToEnclosingUnit(TextUnit.TextUnit_Character);
-
             if (IsOnePastLastCharOfDocument(m_range))
             {
                 m_range.MoveEndpointByUnit(TextPatternRangeEndpoint.TextPatternRangeEndpoint_Start, TextUnit.TextUnit_Character, -1);
